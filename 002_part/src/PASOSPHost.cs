@@ -81,13 +81,16 @@ internal class PASOSPHost
                     // An optional first input line holds Base64 of the current settings. An empty
                     // line or end of input keeps the control's defaults.
                     string initialArgument = Console.ReadLine(); if (!string.IsNullOrEmpty(initialArgument)) panel.Argument = Decode(initialArgument);
-                    control.Dock = DockStyle.Fill; form.Controls.Add(control); control.BringToFront();
+                    control.Dock = DockStyle.Fill; form.Controls.Add(control);
                     var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 48 };
                     var save = new Button { Text = "Zapisz", DialogResult = DialogResult.OK };
                     var cancel = new Button { Text = "Anuluj", DialogResult = DialogResult.Cancel };
                     buttons.Controls.Add(save); buttons.Controls.Add(cancel);
                     form.Controls.Add(buttons); buttons.BringToFront();
                     menu.BringToFront();
+                    // Docking runs from the back, so the filling control goes in front to take only
+                    // the room the menu and the buttons leave.
+                    control.BringToFront();
                     // Enter and Escape trigger save and cancel, and each button's DialogResult
                     // closes the modal form with that result.
                     form.AcceptButton = save; form.CancelButton = cancel;
