@@ -16,18 +16,18 @@ using System.Web.Script.Serialization;
 
 internal class RTLSDRBridge {
     [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern uint rtlsdr_get_device_count();
-    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern IntPtr rtlsdr_get_device_name(uint i);
-    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_get_device_usb_strings(uint i, StringBuilder manufacturer, StringBuilder product, StringBuilder serial);
-    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_open(out IntPtr d, uint i);
-    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_close(IntPtr d);
-    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_set_center_freq(IntPtr d, uint f);
-    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_set_sample_rate(IntPtr d, uint f);
-    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_set_freq_correction(IntPtr d, int ppm);
-    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_set_tuner_gain_mode(IntPtr d, int mode);
-    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_set_tuner_gain(IntPtr d, int gain);
-    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_get_tuner_gains(IntPtr d, [Out] int[] gains);
-    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_reset_buffer(IntPtr d);
-    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_read_sync(IntPtr d, byte[] buf, int len, out int read);
+    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern IntPtr rtlsdr_get_device_name(uint index);
+    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_get_device_usb_strings(uint index, StringBuilder manufacturer, StringBuilder product, StringBuilder serial);
+    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_open(out IntPtr device, uint index);
+    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_close(IntPtr device);
+    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_set_center_freq(IntPtr device, uint freq);
+    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_set_sample_rate(IntPtr device, uint rate);
+    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_set_freq_correction(IntPtr device, int ppm);
+    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_set_tuner_gain_mode(IntPtr device, int mode);
+    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_set_tuner_gain(IntPtr device, int gain);
+    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_get_tuner_gains(IntPtr device, [Out] int[] gains);
+    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_reset_buffer(IntPtr device);
+    [DllImport("rtlsdr.dll", CallingConvention = CallingConvention.Cdecl)] private static extern int rtlsdr_read_sync(IntPtr device, byte[] buf, int len, out int read);
 
     /// <summary>
     /// Native calls report failure as a negative code. The thrown message combines the step label
@@ -35,68 +35,68 @@ internal class RTLSDRBridge {
     /// </summary>
     private static void Check(int code, string op) { if (code < 0) throw new Exception(op + ": " + code); }
 
-    private static int Main(string[] a) {
-        IntPtr d = IntPtr.Zero;
+    private static int Main(string[] args) {
+        IntPtr device = IntPtr.Zero;
         try {
-            if (a.Length == 1 && a[0] == "--list-json") {
+            if (args.Length == 1 && args[0] == "--list-json") {
                 Console.OutputEncoding = Encoding.UTF8;
                 var items = new List<object>();
                 uint count = rtlsdr_get_device_count();
                 for (uint i = 0; i < count; i++) {
-                    var m = new StringBuilder(256); var p = new StringBuilder(256); var s = new StringBuilder(256);
+                    var manufacturer = new StringBuilder(256); var product = new StringBuilder(256); var serial = new StringBuilder(256);
                     // If the loaded library does not export this function, the call throws
                     // EntryPointNotFoundException. The three string fields then stay empty, and
                     // the device is still listed.
-                    try { rtlsdr_get_device_usb_strings(i, m, p, s); } catch (EntryPointNotFoundException) {}
-                    items.Add(new { index = i, name = Marshal.PtrToStringAnsi(rtlsdr_get_device_name(i)), manufacturer = m.ToString(), product = p.ToString(), serial = s.ToString() });
+                    try { rtlsdr_get_device_usb_strings(i, manufacturer, product, serial); } catch (EntryPointNotFoundException) {}
+                    items.Add(new { index = i, name = Marshal.PtrToStringAnsi(rtlsdr_get_device_name(i)), manufacturer = manufacturer.ToString(), product = product.ToString(), serial = serial.ToString() });
                 }
                 Console.WriteLine(new JavaScriptSerializer().Serialize(items));
                 return 0;
             }
-            if (a.Length == 1 && a[0] == "--list") {
+            if (args.Length == 1 && args[0] == "--list") {
                 Console.OutputEncoding = Encoding.UTF8;
                 uint count = rtlsdr_get_device_count();
                 for (uint i = 0; i < count; i++) Console.WriteLine(i + ": " + Marshal.PtrToStringAnsi(rtlsdr_get_device_name(i)));
                 if (count == 0) Console.WriteLine("Nie wykryto RTL-SDR. Sprawdź USB i sterownik WinUSB.");
                 return 0;
             }
-            if (a.Length != 4) throw new Exception("Wymagane: indeks częstotliwość_Hz ppm gain_lub_auto");
+            if (args.Length != 4) throw new Exception("Wymagane: indeks częstotliwość_Hz ppm gain_lub_auto");
             // uint.Parse throws on a negative or non-numeric index, so a bad argument fails before
             // any native call.
-            Check(rtlsdr_open(out d, uint.Parse(a[0])), "Otwarcie odbiornika");
+            Check(rtlsdr_open(out device, uint.Parse(args[0])), "Otwarcie odbiornika");
             // The sample rate is fixed. At 240000 samples per second, one 16384-byte block of
             // interleaved I/Q bytes covers about 34 ms.
-            Check(rtlsdr_set_sample_rate(d, 240000), "Próbkowanie");
-            Check(rtlsdr_set_center_freq(d, uint.Parse(a[1])), "Częstotliwość");
+            Check(rtlsdr_set_sample_rate(device, 240000), "Próbkowanie");
+            Check(rtlsdr_set_center_freq(device, uint.Parse(args[1])), "Częstotliwość");
             // A correction of zero skips the native call.
-            int ppm = int.Parse(a[2]); if (ppm != 0) Check(rtlsdr_set_freq_correction(d, ppm), "PPM");
-            bool auto = a[3] == "auto";
+            int ppm = int.Parse(args[2]); if (ppm != 0) Check(rtlsdr_set_freq_correction(device, ppm), "PPM");
+            bool auto = args[3] == "auto";
             // Mode 0 lets the tuner pick its gain automatically. Mode 1 enables the manual value
             // set below.
-            Check(rtlsdr_set_tuner_gain_mode(d, auto ? 0 : 1), "Wzmocnienie");
+            Check(rtlsdr_set_tuner_gain_mode(device, auto ? 0 : 1), "Wzmocnienie");
             if (!auto) {
                 // The library works in tenths of a dB. For example, "19.7" becomes 197. The
                 // invariant culture makes the decimal separator a dot regardless of system locale.
-                int wanted = (int)Math.Round(double.Parse(a[3], CultureInfo.InvariantCulture) * 10.0);
+                int wanted = (int)Math.Round(double.Parse(args[3], CultureInfo.InvariantCulture) * 10.0);
                 // Passing null asks only for the number of supported gain steps.
-                int count = rtlsdr_get_tuner_gains(d, null); if (count <= 0) throw new Exception("Brak obsługiwanych poziomów gain");
-                int[] gains = new int[count]; rtlsdr_get_tuner_gains(d, gains); int best = gains[0];
+                int count = rtlsdr_get_tuner_gains(device, null); if (count <= 0) throw new Exception("Brak obsługiwanych poziomów gain");
+                int[] gains = new int[count]; rtlsdr_get_tuner_gains(device, gains); int best = gains[0];
                 // Picks the nearest supported step, and on a tie keeps the earlier one. For
                 // example, wanting 200 from 166, 197 and 207 gives 197, because the distance 3 is
                 // smaller than 7.
                 foreach (int g in gains) if (Math.Abs(g - wanted) < Math.Abs(best - wanted)) best = g;
-                Check(rtlsdr_set_tuner_gain(d, best), "Gain");
+                Check(rtlsdr_set_tuner_gain(device, best), "Gain");
             }
-            Check(rtlsdr_reset_buffer(d), "Bufor");
+            Check(rtlsdr_reset_buffer(device), "Bufor");
             // The raw byte stream is used instead of Console.Out, so samples pass through without
             // text encoding.
             byte[] block = new byte[16384]; Stream stdout = Console.OpenStandardOutput();
             // The loop never ends normally. A failed read, an empty read, or a write error after
             // the consumer closes the pipe throws, which exits with code 1 and closes the device.
             while (true) {
-                int read; Check(rtlsdr_read_sync(d, block, block.Length, out read), "Odczyt USB"); if (read <= 0) throw new Exception("Brak danych USB");
+                int read; Check(rtlsdr_read_sync(device, block, block.Length, out read), "Odczyt USB"); if (read <= 0) throw new Exception("Brak danych USB");
                 stdout.Write(block, 0, read); stdout.Flush();
             }
-        } catch (Exception e) { Console.Error.WriteLine(e.Message); return 1; } finally { if (d != IntPtr.Zero) rtlsdr_close(d); }
+        } catch (Exception e) { Console.Error.WriteLine(e.Message); return 1; } finally { if (device != IntPtr.Zero) rtlsdr_close(device); }
     }
 }
